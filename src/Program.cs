@@ -65,15 +65,17 @@ namespace RunApps
 
             if (sLaunchPath.Length > 0)
             {
-                // A failed launch is swallowed, and the manager is not opened as a fallback.
+                // A failed launch opens the manager instead, so the user sees it and can mend the entry.
                 try
                 {
                     System.Diagnostics.Process.Start(sLaunchPath, sLaunchParms);
                 }
                 catch
-                {  }
+                {
+                    sLaunchPath = "";
+                }
             }
-            else // Else start AppManager with a parameter and the key
+            if (sLaunchPath.Length == 0) // Else, or if it failed, start AppManager with a parameter and the key
             {
                 string sAppManager = path + "\\AppManager.exe";
                 System.Diagnostics.Process.Start(sAppManager, QuoteArgument("-pos=" + sFariPos) + " " + QuoteArgument("-pw=" + sParmWidth) + " " + QuoteArgument("-ph=" + sParmHgt) + " " + QuoteArgument("-dg=" + sParmDigits) + " " + QuoteArgument("-key=" + sKey));

@@ -55,10 +55,10 @@ namespace RunApps.Tests
         }
 
         [Fact]
-        public void CommandThatCannotStartStartsNothingElse()
+        public void CommandThatCannotStartOpensManager()
         {
             Store("1", "/no/such/program", "");
-            Assert.Equal("", Run("-pos=1 -key=" + sKey));
+            Assert.Equal("-pos=1\n-pw=32\n-ph=32\n-dg=0\n-key=" + sKey + "\n", Run("-pos=1 -key=" + sKey));
         }
 
         [Fact]
