@@ -10,7 +10,7 @@ namespace RunApps
         static void Main(string[] args)
         {
             // Parse the command line
-            string sFariPos = "";
+            string sPos = "";
             string sParmWidth = "32";
             string sParmHgt = "32";
             string sParmDigits = "0";
@@ -22,7 +22,7 @@ namespace RunApps
                 // earlier one. Unknown arguments are ignored.
                 if (args[icntr].IndexOf("-pos=") == 0)
                 {
-                    sFariPos = args[icntr].Substring(5);
+                    sPos = args[icntr].Substring(5);
                 }
                 else if (args[icntr].IndexOf("-pw=") == 0)
                 {
@@ -55,8 +55,8 @@ namespace RunApps
             {
                 // A missing key makes GetValue return null and ToString throw. The empty catch
                 // then leaves both values empty, which sends control to the manager branch.
-                sLaunchPath = Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\SELVILINApplicationManager\" + sKey + @"\Items\" + sFariPos, "LaunchPath", "").ToString();
-                sLaunchParms = Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\SELVILINApplicationManager\" + sKey + @"\Items\" + sFariPos, "LaunchParms", "").ToString();
+                sLaunchPath = Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\SELVILINApplicationManager\" + sKey + @"\Items\" + sPos, "LaunchPath", "").ToString();
+                sLaunchParms = Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\SELVILINApplicationManager\" + sKey + @"\Items\" + sPos, "LaunchParms", "").ToString();
             }
             catch
             { }
@@ -78,7 +78,7 @@ namespace RunApps
             if (sLaunchPath.Length == 0) // Else, or if it failed, start AppManager with a parameter and the key
             {
                 string sAppManager = path + "\\AppManager.exe";
-                System.Diagnostics.Process.Start(sAppManager, QuoteArgument("-pos=" + sFariPos) + " " + QuoteArgument("-pw=" + sParmWidth) + " " + QuoteArgument("-ph=" + sParmHgt) + " " + QuoteArgument("-dg=" + sParmDigits) + " " + QuoteArgument("-key=" + sKey));
+                System.Diagnostics.Process.Start(sAppManager, QuoteArgument("-pos=" + sPos) + " " + QuoteArgument("-pw=" + sParmWidth) + " " + QuoteArgument("-ph=" + sParmHgt) + " " + QuoteArgument("-dg=" + sParmDigits) + " " + QuoteArgument("-key=" + sKey));
             }
 
         }
